@@ -182,7 +182,7 @@ namespace CYSAREX.CoreAPI.SDK
         {
             // Formatting runs after host selection, so braces in a host string would break
             // string.Format.
-            string url = string.Format(GenerateUrl(ApiUrl.GetMemberInfo),siteNum,user);
+            string url = string.Format(GenerateUrl(ApiUrl.GetMemberInfo),siteNum,Uri.EscapeDataString(user));
             return await SendRequest<ApiResult<MemberInfoResModel>>(url, HttpMethod.Get);
         }
         #endregion

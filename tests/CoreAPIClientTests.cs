@@ -49,6 +49,7 @@ namespace CYSAREX.CoreAPI.Tests
         {
             Assert.True((await Client().GetMemberInfo("alice")).Data.isdeposit);
             Assert.False((await Client().GetMemberInfo("bob")).Data.isdeposit);
+            Assert.True((await Client().GetMemberInfo("bob&co #1")).Data.isdeposit);
         }
 
         [Fact]
