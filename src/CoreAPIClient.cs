@@ -69,8 +69,8 @@ namespace CYSAREX.CoreAPI.SDK
             }
         }
 
-        /// /// <summary>
-        /// HAWk签名
+        /// <summary>
+        /// Hawk签名
         /// </summary>
         /// <param name="request"></param>
         /// <param name="ext"></param>
