@@ -92,13 +92,13 @@ namespace CYSAREX.CoreAPI.SDK
 
             // Field order and the trailing newline are fixed; changing either alters the mac and
             // the server will reject the request.
-            var normalizedRequestString = $"hawk.1.header\n" +
+            var normalizedRequestString = "hawk.1.header\n" +
                 $"{ts}\n" +
                 $"{nonce}\n" +
                 $"{request.Method.Method.ToUpper()}\n" +
                 $"{requestUri.PathAndQuery}\n" +
                 $"{hostName}\n" +
-                $"{requestUri.Port.ToString()}\n" +
+                $"{requestUri.Port}\n" +
                 $"{(!string.IsNullOrEmpty(payloadHash) ? payloadHash : "")}\n" +
                 $"{(!string.IsNullOrEmpty(ext) ? ext : "")}\n";
             // appKey is only the HMAC key and never sent; appId identifies which key to check
@@ -131,7 +131,7 @@ namespace CYSAREX.CoreAPI.SDK
                 // url is absolute because GenerateUrl already prepended a host.
                 var request = new HttpRequestMessage(method, url);
                 // The site travels both as this header and, for GET routes, in the query string.
-                request.Headers.Add("site", ((int)site).ToString());
+                request.Headers.Add("site", siteNum.ToString());
                 request.Headers.Add("Accept", "text/json");
                 // Signed with no payload hash, so the body of POST requests is not covered by the
                 // mac.
@@ -139,7 +139,7 @@ namespace CYSAREX.CoreAPI.SDK
                 if (data != null)
                 {
                     request.Content = new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json"); // 内容
-                };
+                }
                 HttpResponseMessage response = await client.SendAsync(request);
                 // Only 200 is parsed; other statuses throw with the reason phrase, while an empty
                 // 200 body yields default(T), which is null for these result types.
