@@ -169,8 +169,8 @@ namespace CYSAREX.CoreAPI.SDK
             long ticks = DateTime.Now.Ticks;
             // Seed folds the 64-bit tick count into 32 bits, so calls within the same tick pick
             // the same host.
-            Random ra = new Random((int)(ticks & 0xFFFFFFFFL) | (int)(ticks >> 32));
-            return apiHost[ra.Next(0, apiHost.Length)].TrimEnd('/') + "/" + path;
+            Random random = new Random((int)(ticks & 0xFFFFFFFFL) | (int)(ticks >> 32));
+            return apiHost[random.Next(0, apiHost.Length)].TrimEnd('/') + "/" + path;
         }
 
         #region Member
